@@ -231,6 +231,10 @@ namespace SchoolContact
             {
                 this.photo_ch09.Checked = true;
             }
+            if (data[23] == "True")
+            {
+                this.radioButton1.Checked = true;
+            }
             if (data[24] == "True")
             {
                 this.radioButton2.Checked = true;

@@ -1271,7 +1271,7 @@ namespace SchoolContact
         }
 
         //パスワードを24文字まで補完
-        private string PASSWORD(string planepass, int level)
+        internal static string PASSWORD(string planepass, int level)
         {
             string a1 = planepass;
             int a2 = a1.Length;
