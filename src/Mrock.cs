@@ -1,5 +1,3 @@
-using System;
-
 //名簿設定ファイル・リストファイルの文字列の符号化
 namespace SchoolContact
 {
