@@ -61,29 +61,32 @@ namespace SchoolContact.Tests
             string meibo = Path.Combine(dir, "school.meibo");
             EcoDco ed = new EcoDco();
             string iv = "A0B1C2D3E4F5061728394A5B6C7D8E9F";
-            string head;
-            string[] lines;
-            if (admin == null)
+            string head = admin == null ? Head : Head + ":PASS";
+            if (admin != null)
             {
-                head = Head;
-                string k0 = Program.Makekey("", 0);
-                lines = new[] { ed.Encrypt(string.Join(",", f), k0, iv), ed.Encrypt(string.Join(",", f), k0, iv), ed.Encrypt(string.Join(",", f), k0, iv) };
-            }
-            else
-            {
-                head = Head + ":PASS";
                 f[29] = "True"; f[30] = admin; f[31] = editor; f[32] = viewer;
-                lines = new[] { ed.Encrypt(string.Join(",", f), Program.Makekey(admin, 3), iv),
-                    ed.Encrypt(string.Join(",", f), Program.Makekey(editor, 2), iv),
-                    ed.Encrypt(string.Join(",", f), Program.Makekey(viewer, 1), iv) };
             }
+            string plane = string.Join(",", f);
+            string[] lines = admin == null
+                ? Enumerable.Repeat(ed.Encrypt(plane, Program.Makekey("", 0), iv), 3).ToArray()
+                : new[] { ed.Encrypt(plane, Program.Makekey(admin, 3), iv), ed.Encrypt(plane, Program.Makekey(editor, 2), iv), ed.Encrypt(plane, Program.Makekey(viewer, 1), iv) };
             string body = string.Join(Environment.NewLine, new[] { head, iv }.Concat(lines));
             File.WriteAllText(meibo, new Mrock().encode(ed.sha256(body) + Environment.NewLine + body));
             string data = ed.Encrypt(string.Join("!", records), LKey, LIv);
             string link = ed.Encrypt(links, LKey, LIv);
-            string list = string.Join("?", ListHeader, ed.sha256(data), data, ed.sha256(link), link);
-            File.WriteAllBytes(Path.ChangeExtension(meibo, ".mib_list"), new Compressor().Comp(Encoding.UTF8.GetBytes(new Mrock().encode(list))));
+            WriteParts(Path.ChangeExtension(meibo, ".mib_list"), new[] { ListHeader, ed.sha256(data), data, ed.sha256(link), link });
             return meibo;
+        }
+
+        //リストファイルの5部分（ヘッダー、データのハッシュ、データ、リンケージのハッシュ、リンケージ）
+        public static string[] Parts(string list)
+        {
+            return new Mrock().decode(Encoding.UTF8.GetString(new Compressor().Decomp(File.ReadAllBytes(list)))).Split('?');
+        }
+
+        public static void WriteParts(string list, string[] parts)
+        {
+            File.WriteAllBytes(list, new Compressor().Comp(Encoding.UTF8.GetBytes(new Mrock().encode(string.Join("?", parts)))));
         }
 
         //名簿設定ファイルの行（0:ハッシュ 1:ヘッダー 2:IV 3～5:設定データ）
@@ -104,7 +107,7 @@ namespace SchoolContact.Tests
         {
             Mrock mr = new Mrock();
             EcoDco ed = new EcoDco();
-            string[] a = mr.decode(Encoding.UTF8.GetString(new Compressor().Decomp(File.ReadAllBytes(Path.ChangeExtension(meibo, ".mib_list"))))).Split('?');
+            string[] a = Parts(Path.ChangeExtension(meibo, ".mib_list"));
             header = a[0];
             links = ed.Decrypt(a[4], mr.decode_key(f[1]), mr.decode_key(f[2]));
             return ed.Decrypt(a[2], mr.decode_key(f[1]), mr.decode_key(f[2]));

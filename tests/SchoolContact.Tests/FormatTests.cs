@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using Xunit;
 
 namespace SchoolContact.Tests
@@ -60,10 +57,9 @@ namespace SchoolContact.Tests
             Listchecker lc = new Listchecker();
             Assert.Equal(0, lc.List_check(list + ".none"));
             Assert.Equal(1, lc.List_check(list));
-            Mrock mr = new Mrock();
-            string[] a = mr.decode(Encoding.UTF8.GetString(new Compressor().Decomp(File.ReadAllBytes(list)))).Split('?');
+            string[] a = Fixture.Parts(list);
             a[2] = new EcoDco().Encrypt("1002,x,2026", Fixture.LKey, Fixture.LIv);//ハッシュはそのまま
-            File.WriteAllBytes(list, new Compressor().Comp(Encoding.UTF8.GetBytes(mr.encode(string.Join("?", a)))));
+            Fixture.WriteParts(list, a);
             Assert.Equal(2, lc.List_check(list));
             File.WriteAllText(list, "壊れたファイル");
             Assert.Equal(2, lc.List_check(list));

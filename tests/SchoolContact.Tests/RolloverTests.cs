@@ -171,10 +171,9 @@ namespace SchoolContact.Tests
                 Tuple.Create("ハッシュ値確認エラー|リストが一致しません。", "", (Action<string>)(m =>
                 {
                     string list = Path.ChangeExtension(m, ".mib_list");
-                    Mrock mr = new Mrock();
-                    string[] a = mr.decode(System.Text.Encoding.UTF8.GetString(new Compressor().Decomp(File.ReadAllBytes(list)))).Split('?');
+                    string[] a = Fixture.Parts(list);
                     a[3] = new EcoDco().sha256("1,1,X,X");
-                    File.WriteAllBytes(list, new Compressor().Comp(System.Text.Encoding.UTF8.GetBytes(mr.encode(string.Join("?", a)))));
+                    Fixture.WriteParts(list, a);
                 })),
             };
             foreach (var c in cases)
