@@ -431,11 +431,13 @@ namespace SchoolContact
                 {
                     MessageBox.Show("有効な名簿基本設定ファイルではありません。" + Environment.NewLine + "ファイルが破損している可能性があります。", "読み込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
+                    return "";
                 }
                 if (text != "StudentsCommunicationManagementbook_settingfile:PASS" && text != "StudentsCommunicationManagementbook_settingfile")
                 {
                     MessageBox.Show("有効な名簿基本設定ファイルではありません。" + Environment.NewLine + "ファイルが破損している可能性があります。", "読み込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
+                    return "";
                 }
                 flag2 = true;
             }
@@ -883,6 +885,10 @@ namespace SchoolContact
                                 return;
                             }
                         }
+                        else
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -919,6 +925,7 @@ namespace SchoolContact
                 {
                     if ((File.GetAttributes(this.list_path) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                     {
+                        File.Delete(this.rock_path);
                         MessageBox.Show("リストファイルが読み取り専用になっており更新できません。" + Environment.NewLine + "処理を中断します。", "リストファイル書き込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                     }
@@ -1337,7 +1344,7 @@ namespace SchoolContact
             {
             }
             text = ecoDco.Decrypt(text, mrock.decode_key(this.lkey), mrock.decode_key(this.liv));
-            string[] array3 = text.Split(new char[] { '!' });
+            string[] array3 = text.Split(new string[] { "!", "‡" }, StringSplitOptions.None);
             foreach (string text2 in array3)
             {
                 string[] array4 = text2.Split(new char[] { ',' });

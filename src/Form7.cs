@@ -79,6 +79,7 @@ namespace SchoolContact
             Level_chech();
             //名簿ファイルから設定を読む。復号化
             string plane_setdata = Roadsetteing(pass_word, level);
+            if (plane_setdata == "") { return; }//読み込めない場合は閉じる
             //分割して変数に入れる
             setdata = Splitdata(plane_setdata);
             //年度計算
@@ -172,6 +173,10 @@ namespace SchoolContact
                                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 return;
                             }
+                        }
+                        else//強制しない場合は中断する
+                        {
+                            return;
                         }
                     }
                     else//時間的余裕があるならば０．３秒待つ
@@ -881,8 +886,10 @@ namespace SchoolContact
                 {
                     stamp2 = DateTime.Now.Date;
                 }
+                string old_setting = File.ReadAllText(file_path);//更新前の名簿設定（リストが書けずに中断した場合に戻す）
                 if (w_list)
                 {
+                    File.Copy(list_path, list_path + ".tmp", true);//リストのテンポラリファイルを作成
                     while (true)
                     {
                         try
@@ -1083,6 +1090,9 @@ namespace SchoolContact
                                 MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand);
                         if (result2 == DialogResult.Cancel)
                         {
+                            File.WriteAllText(file_path, old_setting);//名簿設定ファイルとバックアップを更新前に戻す
+                            File.Copy(file_path, Path.ChangeExtension(file_path, ".mib_backup"), true);
+                            Box12 = null;
                             File.Delete(rock_path);
                             this.Close();
                             return;
@@ -1139,6 +1149,7 @@ namespace SchoolContact
                     "名簿設定ファイル読込エラー",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.Close();
+                return "";
             }
 
             bool br2 = false;
@@ -1177,6 +1188,7 @@ namespace SchoolContact
                     "読み込みエラー",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
+                    return "";
                 }
                 if (head2 != "StudentsCommunicationManagementbook_settingfile:PASS" && head2 != "StudentsCommunicationManagementbook_settingfile")
                 {
@@ -1185,6 +1197,7 @@ namespace SchoolContact
                     "読み込みエラー",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
+                    return "";
                 }
                 br2 = true;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -155,6 +156,44 @@ namespace SchoolContact.Tests
         }
 
         [Fact]
+        public void SettingsThatCannotBeReadCloseTheFormWithOneMessage()
+        {
+            string meibo = Fixture.Write(Dir(), Fixture.Settings(2026), new[] { Fixture.Record("a", 2026, 0) });
+            Form7 form = (Form7)Program.Makeform("nendo", meibo, "");
+            File.Delete(meibo);
+            Exception error = null;
+            ThreadExceptionEventHandler caught = (s, e) => error = e.Exception;
+            Application.ThreadException += caught;
+            var seen = Fixture.Run(form, f => { });
+            Application.ThreadException -= caught;
+            Assert.Null(error);
+            Assert.True(form.IsDisposed);
+            Assert.Equal(new[] { "名簿設定ファイル読込エラー|名簿設定ファイルを読み込めませんでした。" + Environment.NewLine + "処理を中断します。" }, seen);
+        }
+
+        [Fact]
+        public void CancelledListWriteRestoresTheSettingsAndTheirBackup()
+        {
+            string meibo = Fixture.Write(Dir(), Fixture.Settings(2026), new[] { Fixture.Record("a", 2026, 0) });
+            string list = Path.ChangeExtension(meibo, ".mib_list");
+            byte[] setting = File.ReadAllBytes(meibo);
+            byte[] before = File.ReadAllBytes(list);
+            File.WriteAllText(list + ".back1", "");
+            Form7 form = (Form7)Program.Makeform("nendo", meibo, "");
+            List<string> seen;
+            using (new FileStream(list + ".back1", FileMode.Open, FileAccess.Read, FileShare.Read))//バックアップが開かれていて、リストの書き込みに進めない
+            {
+                seen = Fixture.Run(form, f => Fixture.Click(f, "button3"), DialogResult.Yes, DialogResult.Cancel);
+            }
+            Assert.Equal("SchoolContact|処理に失敗しました。", seen.Last());
+            Assert.Null(form.Box12);
+            Assert.Equal(setting, File.ReadAllBytes(meibo));
+            Assert.Equal(setting, File.ReadAllBytes(Path.ChangeExtension(meibo, ".mib_backup")));
+            Assert.Equal(before, File.ReadAllBytes(list));
+            Assert.False(File.Exists(Path.ChangeExtension(meibo, ".mib_lock")) || File.Exists(list + ".tmp"));
+        }
+
+        [Fact]
         public void RefusalsLeaveListAndSettingsUntouched()
         {
             var cases = new List<Tuple<string, string, Action<string>>>
@@ -162,6 +201,13 @@ namespace SchoolContact.Tests
                 Tuple.Create("キャンセル", "", (Action<string>)null),
                 Tuple.Create("年度更新レベルチェック|現在のレベルは年度更新権限がありません。", "edt", (Action<string>)null),
                 Tuple.Create("エラーメッセージ|編集のロックが30秒以内に行われています。", "", (Action<string>)(m => File.WriteAllText(Path.ChangeExtension(m, ".mib_lock"), ""))),
+                Tuple.Create("メッセージ|編集ロックがされて長時間が経過しています。", "", (Action<string>)(m =>//強制に「いいえ」と答えると中断する
+                {
+                    string rock = Path.ChangeExtension(m, ".mib_lock");
+                    File.WriteAllText(rock, "");
+                    File.SetCreationTime(rock, DateTime.Now.AddMinutes(-5));
+                    File.SetLastWriteTime(rock, DateTime.Now.AddMinutes(-5));//Monoでは作成日時として読まれる
+                })),
                 Tuple.Create("リスト確認エラー|リストが一致しません。", "", (Action<string>)(m =>
                 {
                     string[] f = Fixture.Open(m, 3, "", 0);
@@ -186,7 +232,7 @@ namespace SchoolContact.Tests
                 byte[] setting = File.ReadAllBytes(meibo);
                 byte[] list = File.ReadAllBytes(Path.ChangeExtension(meibo, ".mib_list"));
                 Form7 form = (Form7)Program.Makeform("nendo", meibo, c.Item2);
-                var seen = Fixture.Run(form, f => Fixture.Click(f, c.Item1 == "キャンセル" ? "button1" : "button3"), DialogResult.Yes);
+                var seen = Fixture.Run(form, f => Fixture.Click(f, c.Item1 == "キャンセル" ? "button1" : "button3"), DialogResult.Yes, DialogResult.No, DialogResult.Yes);
                 Assert.True(form.IsDisposed, c.Item1);
                 if (c.Item1 != "キャンセル")
                 {

@@ -99,9 +99,15 @@ namespace SchoolContact.Tests
                 attempt("textBox3", "");
                 Text(f, "textBox3", "same");
                 attempt("textBox4", "same");
-            }, Enumerable.Repeat(new[] { DialogResult.Yes, DialogResult.OK }, 5).SelectMany(a => a).ToArray());
+                string rock = Path.ChangeExtension(meibo, ".mib_lock");//古いロックの強制に「いいえ」と答えると中断する
+                File.WriteAllText(rock, "");
+                File.SetCreationTime(rock, DateTime.Now.AddMinutes(-5));
+                File.SetLastWriteTime(rock, DateTime.Now.AddMinutes(-5));
+                Fixture.Click(f, "button2");
+            }, Enumerable.Repeat(new[] { DialogResult.Yes, DialogResult.OK }, 5).SelectMany(a => a).Concat(new[] { DialogResult.Yes, DialogResult.No, DialogResult.Yes }).ToArray());
             Assert.Equal(new[] { "年度設定が正しくありません。", "学校名が設定されていません。", "学校名に「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。",
-                "管理者用パスワードが設定されていません。", "管理者と編集用に同じパスワードが設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。" },
+                "管理者用パスワードが設定されていません。", "管理者と編集用に同じパスワードが設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。",
+                "編集ロックがされて長時間が経過しています。" + Environment.NewLine + "ロックがなんらかの理由で解除されなかった可能性があります。" + Environment.NewLine + "強制的に処理を行いますか？（「はい」を推奨）" },
                 seen.Where((s, i) => i % 2 == 1).Select(s => s.Substring(s.IndexOf('|') + 1)));
             Assert.Equal(setting, File.ReadAllBytes(meibo));
             Assert.Equal(list, File.ReadAllBytes(Path.ChangeExtension(meibo, ".mib_list")));
