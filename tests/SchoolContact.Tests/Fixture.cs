@@ -78,6 +78,15 @@ namespace SchoolContact.Tests
             return meibo;
         }
 
+        //30秒より前に作られた（解除されなかった）編集ロック。Monoでは作成日時として最終更新日時が読まれる
+        public static void StaleLock(string meibo)
+        {
+            string rock = Path.ChangeExtension(meibo, ".mib_lock");
+            File.WriteAllText(rock, "");
+            File.SetCreationTime(rock, DateTime.Now.AddMinutes(-5));
+            File.SetLastWriteTime(rock, DateTime.Now.AddMinutes(-5));
+        }
+
         //リストファイルの5部分（ヘッダー、データのハッシュ、データ、リンケージのハッシュ、リンケージ）
         public static string[] Parts(string list)
         {

@@ -201,13 +201,7 @@ namespace SchoolContact.Tests
                 Tuple.Create("キャンセル", "", (Action<string>)null),
                 Tuple.Create("年度更新レベルチェック|現在のレベルは年度更新権限がありません。", "edt", (Action<string>)null),
                 Tuple.Create("エラーメッセージ|編集のロックが30秒以内に行われています。", "", (Action<string>)(m => File.WriteAllText(Path.ChangeExtension(m, ".mib_lock"), ""))),
-                Tuple.Create("メッセージ|編集ロックがされて長時間が経過しています。", "", (Action<string>)(m =>//強制に「いいえ」と答えると中断する
-                {
-                    string rock = Path.ChangeExtension(m, ".mib_lock");
-                    File.WriteAllText(rock, "");
-                    File.SetCreationTime(rock, DateTime.Now.AddMinutes(-5));
-                    File.SetLastWriteTime(rock, DateTime.Now.AddMinutes(-5));//Monoでは作成日時として読まれる
-                })),
+                Tuple.Create("メッセージ|編集ロックがされて長時間が経過しています。", "", (Action<string>)Fixture.StaleLock),//強制に「いいえ」と答えると中断する
                 Tuple.Create("リスト確認エラー|リストが一致しません。", "", (Action<string>)(m =>
                 {
                     string[] f = Fixture.Open(m, 3, "", 0);

@@ -99,10 +99,7 @@ namespace SchoolContact.Tests
                 attempt("textBox3", "");
                 Text(f, "textBox3", "same");
                 attempt("textBox4", "same");
-                string rock = Path.ChangeExtension(meibo, ".mib_lock");//古いロックの強制に「いいえ」と答えると中断する
-                File.WriteAllText(rock, "");
-                File.SetCreationTime(rock, DateTime.Now.AddMinutes(-5));
-                File.SetLastWriteTime(rock, DateTime.Now.AddMinutes(-5));
+                Fixture.StaleLock(meibo);//古いロックの強制に「いいえ」と答えると中断する
                 Fixture.Click(f, "button2");
             }, Enumerable.Repeat(new[] { DialogResult.Yes, DialogResult.OK }, 5).SelectMany(a => a).Concat(new[] { DialogResult.Yes, DialogResult.No, DialogResult.Yes }).ToArray());
             Assert.Equal(new[] { "年度設定が正しくありません。", "学校名が設定されていません。", "学校名に「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。",
