@@ -370,8 +370,8 @@ namespace SchoolContact
         private string Roadsetteing(string key, int lv)
         {
             EcoDco ecoDco = new EcoDco();
-            string planetext = "";
-            bool flag = false;
+            string data = "";
+            bool read_ok = false;
             int i = 0;
             Random random = new Random(1000);
             while (i < 10)
@@ -380,66 +380,66 @@ namespace SchoolContact
                 {
                     using (StreamReader streamReader = new StreamReader(this.path_name))
                     {
-                        planetext = streamReader.ReadToEnd();
+                        data = streamReader.ReadToEnd();
                         this.stamp1 = File.GetLastWriteTime(this.path_name);
                         streamReader.Dispose();
                     }
-                    flag = true;
+                    read_ok = true;
                 }
                 catch
                 {
                     i++;
                     System.Threading.Thread.Sleep(random.Next(250, 350));
-                    flag = false;
+                    read_ok = false;
                     continue;
                 }
                 break;
             }
-            if (!flag)
+            if (!read_ok)
             {
                 MessageBox.Show("名簿設定ファイルを読み込めませんでした。" + Environment.NewLine + "処理を中断します。", "名簿設定ファイル読込エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.Close();
             }
-            bool flag2 = false;
+            bool header_ok = false;
             this.hedder1 = "";
-            string text = "";
-            string key2 = "";
-            string iv = "";
-            string p_key = "";
-            string c_key = "";
+            string setting_header = "";
+            string set_iv = "";
+            string line3 = "";
+            string line4 = "";
+            string line5 = "";
             try
             {
-                string[] array = new Mrock().decode(planetext).Split(new string[]{Environment.NewLine},StringSplitOptions.None);
-                this.hedder1 = array[0];
-                text = array[1];
-                key2 = array[2];
-                iv = array[3];
-                p_key = array[4];
-                c_key = array[5];
+                string[] lines = new Mrock().decode(data).Split(new string[]{Environment.NewLine},StringSplitOptions.None);
+                this.hedder1 = lines[0];
+                setting_header = lines[1];
+                set_iv = lines[2];
+                line3 = lines[3];
+                line4 = lines[4];
+                line5 = lines[5];
                 StringBuilder stringBuilder = new StringBuilder();
-                stringBuilder.Append(text);
+                stringBuilder.Append(setting_header);
                 stringBuilder.Append(Environment.NewLine);
-                stringBuilder.Append(key2);
+                stringBuilder.Append(set_iv);
                 stringBuilder.Append(Environment.NewLine);
-                stringBuilder.Append(iv);
+                stringBuilder.Append(line3);
                 stringBuilder.Append(Environment.NewLine);
-                stringBuilder.Append(p_key);
+                stringBuilder.Append(line4);
                 stringBuilder.Append(Environment.NewLine);
-                stringBuilder.Append(c_key);
-                string text2 = ecoDco.sha256(stringBuilder.ToString());
-                if (this.hedder1 != text2)
+                stringBuilder.Append(line5);
+                string hash = ecoDco.sha256(stringBuilder.ToString());
+                if (this.hedder1 != hash)
                 {
                     MessageBox.Show("有効な名簿基本設定ファイルではありません。" + Environment.NewLine + "ファイルが破損している可能性があります。", "読み込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
                     return "";
                 }
-                if (text != "StudentsCommunicationManagementbook_settingfile:PASS" && text != "StudentsCommunicationManagementbook_settingfile")
+                if (setting_header != "StudentsCommunicationManagementbook_settingfile:PASS" && setting_header != "StudentsCommunicationManagementbook_settingfile")
                 {
                     MessageBox.Show("有効な名簿基本設定ファイルではありません。" + Environment.NewLine + "ファイルが破損している可能性があります。", "読み込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
                     return "";
                 }
-                flag2 = true;
+                header_ok = true;
             }
             catch
             {
@@ -447,35 +447,35 @@ namespace SchoolContact
                 this.Close();
             }
             string result = "";
-            if (flag2)
+            if (header_ok)
             {
                 Mrock mrock = new Mrock();
-                string text3 = "";
+                string pass = "";
                 if (key != "")
                 {
-                    text3 = mrock.decode_key(key);
+                    pass = mrock.decode_key(key);
                 }
-                text3 = this.PASSWORD(text3,lv);
-                byte[] bytes = Encoding.UTF8.GetBytes("夏は夜。月の頃はさらなり。");
-                Rfc2898DeriveBytes rfc2898DeriveBytes = new Rfc2898DeriveBytes(text3, bytes){ IterationCount = 1000};
-                byte[] buffer = rfc2898DeriveBytes.GetBytes(24);
-                rfc2898DeriveBytes.Dispose();
-                text3 = this.Henkan_tostring(buffer);
+                pass = this.PASSWORD(pass,lv);
+                byte[] salt = Encoding.UTF8.GetBytes("夏は夜。月の頃はさらなり。");
+                Rfc2898DeriveBytes rfc2898 = new Rfc2898DeriveBytes(pass, salt){ IterationCount = 1000};
+                byte[] key_bytes = rfc2898.GetBytes(24);
+                rfc2898.Dispose();
+                pass = this.Henkan_tostring(key_bytes);
                 try
                 {
-                    result = ecoDco.Decrypt(iv, text3, key2);
+                    result = ecoDco.Decrypt(line3, pass, set_iv);
                 }
                 catch
                 {
                     try
                     {
-                        result = ecoDco.Decrypt(p_key, text3, key2);
+                        result = ecoDco.Decrypt(line4, pass, set_iv);
                     }
                     catch
                     {
                         try
                         {
-                            result = ecoDco.Decrypt(c_key, text3, key2);
+                            result = ecoDco.Decrypt(line5, pass, set_iv);
                         }
                         catch
                         {
