@@ -25,8 +25,8 @@ namespace SchoolContact
         private string iv_s;
         private DateTime rockDT;
         private string finaldata;
-        private string list_hedder;
-        private string make_hedder;
+        private string list_header;
+        private string make_header;
         private bool firstsetting;
         private bool birthday;
         private bool csv_out;
@@ -36,7 +36,7 @@ namespace SchoolContact
         private string ex_list2;
         private string ex_list3;
         private int list_no;
-        private string hedder1;
+        private string header1;
         private DateTime stamp1;
         private DateTime stamp2;
         private System.ComponentModel.IContainer components;
@@ -335,7 +335,7 @@ namespace SchoolContact
             this.level = this.Box3;
             this.list_path = this.Box7;
             this.rock_path = this.Box8;
-            this.list_hedder = this.Box11;
+            this.list_header = this.Box11;
             this.firstsetting = this.Box0;
             this.birthday = this.Box13;
             this.list_no = this.Box14;
@@ -401,7 +401,7 @@ namespace SchoolContact
                 this.Close();
             }
             bool header_ok = false;
-            this.hedder1 = "";
+            this.header1 = "";
             string setting_header = "";
             string set_iv = "";
             string line3 = "";
@@ -410,7 +410,7 @@ namespace SchoolContact
             try
             {
                 string[] lines = new Mrock().decode(data).Split(new string[]{Environment.NewLine},StringSplitOptions.None);
-                this.hedder1 = lines[0];
+                this.header1 = lines[0];
                 setting_header = lines[1];
                 set_iv = lines[2];
                 line3 = lines[3];
@@ -427,7 +427,7 @@ namespace SchoolContact
                 stringBuilder.Append(Environment.NewLine);
                 stringBuilder.Append(line5);
                 string hash = ecoDco.sha256(stringBuilder.ToString());
-                if (this.hedder1 != hash)
+                if (this.header1 != hash)
                 {
                     MessageBox.Show("有効な名簿基本設定ファイルではありません。" + Environment.NewLine + "ファイルが破損している可能性があります。", "読み込みエラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.Close();
@@ -815,7 +815,7 @@ namespace SchoolContact
             this.key_s = mrock.encode_key(this.key_s);
             this.iv_s = mrock.encode_key(this.iv_s);
             Guid guid = Guid.NewGuid();
-            this.make_hedder = guid.ToString("N").Substring(0, 8);
+            this.make_header = guid.ToString("N").Substring(0, 8);
             string planetext = this.MakeSavedata(2);
             string planetext2 = this.MakeSavedata(1);
             string planetext3 = this.MakeSavedata(10);
@@ -1062,7 +1062,7 @@ namespace SchoolContact
                                 }
                                 File.Copy(this.path_name, str4, true);
                                 MessageBox.Show("設定を保存しました。","SchoolContact");
-                                this.list_hedder = this.make_hedder;
+                                this.list_header = this.make_header;
                                 File.Delete(this.list_path + ".tmp");
                                 File.Delete(this.rock_path);
                                 Application.Exit();
@@ -1082,7 +1082,7 @@ namespace SchoolContact
                                 this.Box6 = this.year.Text;
                                 this.Box9 = this.key_s;
                                 this.Box10 = this.iv_s;
-                                this.Box11 = this.list_hedder;
+                                this.Box11 = this.list_header;
                                 this.Box13 = this.checkBox3.Checked;
                                 if (this.checkBox4.Checked)
                                 {
@@ -1163,7 +1163,7 @@ namespace SchoolContact
             string data32 = this.checkBox2.Checked.ToString();
             string data33 = this.p_key;
             string data34 = this.p_iv;
-            string data35 = this.make_hedder;
+            string data35 = this.make_header;
             string data36 = this.checkBox3.Checked.ToString();
             string data38;
             if (this.checkBox4.Checked)
@@ -1437,7 +1437,7 @@ namespace SchoolContact
                 string text4 = ecoDco2.sha256(str);
                 string text5 = ecoDco2.sha256(text3);
                 StringBuilder stringBuilder2 = new StringBuilder("");
-                stringBuilder2 = stringBuilder2.Append(this.make_hedder);
+                stringBuilder2 = stringBuilder2.Append(this.make_header);
                 stringBuilder2 = stringBuilder2.Append("?");
                 stringBuilder2 = stringBuilder2.Append(text4);
                 stringBuilder2 = stringBuilder2.Append("?");
