@@ -526,89 +526,89 @@ namespace SchoolContact
         }
         private void Savesetting_all()
         {
-            int num = this.Checkdata();
-            if (num == 0)
+            int data_check = this.Checkdata();
+            if (data_check == 0)
             {
-                int num2 = this.Checkpass();
-                if (num2 == 0)
+                int pass_check = this.Checkpass();
+                if (pass_check == 0)
                 {
-                    int num3 = this.Checkstring();
-                    if (num3 == 0)
+                    int string_check = this.Checkstring();
+                    if (string_check == 0)
                     {
                         this.Savedata();
                         return;
                     }
-                    if (num3 == 1)
+                    if (string_check == 1)
                     {
                         MessageBox.Show("学校名に「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 10)
+                    if (string_check == 10)
                     {
                         MessageBox.Show("管理者パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 11)
+                    if (string_check == 11)
                     {
                         MessageBox.Show("学校名及び管理者パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 100)
+                    if (string_check == 100)
                     {
                         MessageBox.Show("編集用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 101)
+                    if (string_check == 101)
                     {
                         MessageBox.Show("学校名及び編集用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 110)
+                    if (string_check == 110)
                     {
                         MessageBox.Show("管理者・編集用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 111)
+                    if (string_check == 111)
                     {
                         MessageBox.Show("学校名及び管理者・編集用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1000)
+                    if (string_check == 1000)
                     {
                         MessageBox.Show("閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1001)
+                    if (string_check == 1001)
                     {
                         MessageBox.Show("学校名及び閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1010)
+                    if (string_check == 1010)
                     {
                         MessageBox.Show("管理者・閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1011)
+                    if (string_check == 1011)
                     {
                         MessageBox.Show("学校名及び管理者・閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1100)
+                    if (string_check == 1100)
                     {
                         MessageBox.Show("編集用・閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1101)
+                    if (string_check == 1101)
                     {
                         MessageBox.Show("学校名及び編集用・閲覧用パスワードに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1110)
+                    if (string_check == 1110)
                     {
                         MessageBox.Show("パスワード全てに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num3 == 1111)
+                    if (string_check == 1111)
                     {
                         MessageBox.Show("学校名及びパスワード全てに「,」が含まれています。" + Environment.NewLine + "これは使用できない文字です。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -616,22 +616,22 @@ namespace SchoolContact
                 }
                 else
                 {
-                    if (num2 == 1)
+                    if (pass_check == 1)
                     {
                         MessageBox.Show("管理者と編集用に同じパスワードが設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num2 == 10)
+                    if (pass_check == 10)
                     {
                         MessageBox.Show("管理者と閲覧用に同じパスワードが設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num2 == 100)
+                    if (pass_check == 100)
                     {
                         MessageBox.Show("編集用と閲覧用に同じパスワードが設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (num2 == 111)
+                    if (pass_check == 111)
                     {
                         MessageBox.Show("全てのパスワードに同じ値が設定されています。" + Environment.NewLine + "異なるパスワードを設定してください。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -640,37 +640,37 @@ namespace SchoolContact
             }
             else
             {
-                if (num == 1)
+                if (data_check == 1)
                 {
                     MessageBox.Show("年度設定が正しくありません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 3)
+                if (data_check == 3)
                 {
                     MessageBox.Show("学校名が設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 5)
+                if (data_check == 5)
                 {
                     MessageBox.Show("管理者用パスワードが設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 4)
+                if (data_check == 4)
                 {
                     MessageBox.Show("年度設定及び学校名が正しく設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 6)
+                if (data_check == 6)
                 {
                     MessageBox.Show("年度設定及び管理者用パスワードが正しく設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 8)
+                if (data_check == 8)
                 {
                     MessageBox.Show("学校名及び管理者用パスワードが正しく設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (num == 9)
+                if (data_check == 9)
                 {
                     MessageBox.Show("年度設定，学校名，管理者用パスワードが正しく設定されていません。", "SchoolContact", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
@@ -729,35 +729,35 @@ namespace SchoolContact
         }
         private string PASSWORD(string planepass, int level)
         {
-            string text = planepass;
-            int num = text.Length;
-            int num2 = 0;
-            string[] array = new string[]{"c","9","b","3","E","8","F","5","g","7","h","p","l","k","D","J","4","A","2","I","6","M","N","o","1"};
-            string[] array2 = new string[]{"1","8","A","b","3","c","9","D","4","E","3","F","g","h","i","J","7","k","l","M","5","N","o","6","P"};
-            string[] array3 = new string[]{"a","1","d","C","8","E","2","g","f","3","L","M","o","7","N","b","5","9","P","4","H","i","J","k","6"};
-            string[] array4 = new string[]{"A","1","8","B","l","H","3","O","C","5","j","9","n","D","7","2","I","m","E","6","F","k","G","4","P"};
-            while (num < 24)
+            string pass = planepass;
+            int len = pass.Length;
+            int idx = 0;
+            string[] pad3 = new string[]{"c","9","b","3","E","8","F","5","g","7","h","p","l","k","D","J","4","A","2","I","6","M","N","o","1"};
+            string[] pad2 = new string[]{"1","8","A","b","3","c","9","D","4","E","3","F","g","h","i","J","7","k","l","M","5","N","o","6","P"};
+            string[] pad1 = new string[]{"a","1","d","C","8","E","2","g","f","3","L","M","o","7","N","b","5","9","P","4","H","i","J","k","6"};
+            string[] pad0 = new string[]{"A","1","8","B","l","H","3","O","C","5","j","9","n","D","7","2","I","m","E","6","F","k","G","4","P"};
+            while (len < 24)
             {
                 if (level == 3)
                 {
-                    text += array[num2];
+                    pass += pad3[idx];
                 }
                 else if (level == 2)
                 {
-                    text += array2[num2];
+                    pass += pad2[idx];
                 }
                 else if (level == 1)
                 {
-                    text += array3[num2];
+                    pass += pad1[idx];
                 }
                 else if (level == 0)
                 {
-                    text += array4[num2];
+                    pass += pad0[idx];
                 }
-                num2++;
-                num = text.Length;
+                idx++;
+                len = pass.Length;
             }
-            return text;
+            return pass;
         }
         private void CheckBox12_CheckedChanged(object sender, EventArgs e)
         {
