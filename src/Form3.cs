@@ -780,83 +780,83 @@ namespace SchoolContact
         {
             Mrock mrock = new Mrock();
             EcoDco ecoDco = new EcoDco();
-            bool flag = false;
+            bool stamp_ok = false;
             try
             {
                 this.stamp2 = File.GetLastWriteTime(this.path_name);
                 if (this.stamp1 == this.stamp2)
                 {
-                    flag = true;
+                    stamp_ok = true;
                 }
             }
             catch
             {
                 this.stamp2 = DateTime.Now.Date;
             }
-            if (!flag)
+            if (!stamp_ok)
             {
                 MessageBox.Show("名簿設定ファイルが既に変更されています。" + Environment.NewLine + "設定中に，他のユーザーが設定変更を行った可能性があります。" + Environment.NewLine + "名簿ファイルを開き直してください。", "名簿ファイル照合エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.Box12 = true;
                 this.Close();
                 return;
             }
-            AesCryptoServiceProvider aesCryptoServiceProvider = new AesCryptoServiceProvider();
-            aesCryptoServiceProvider.BlockSize = 128;
-            aesCryptoServiceProvider.KeySize = 192;
-            aesCryptoServiceProvider.Mode = CipherMode.CBC;
-            aesCryptoServiceProvider.Padding = PaddingMode.PKCS7;
-            aesCryptoServiceProvider.GenerateIV();
-            aesCryptoServiceProvider.GenerateKey();
-            byte[] key = aesCryptoServiceProvider.Key;
-            byte[] iV = aesCryptoServiceProvider.IV;
-            aesCryptoServiceProvider.Dispose();
+            AesCryptoServiceProvider aes_list = new AesCryptoServiceProvider();
+            aes_list.BlockSize = 128;
+            aes_list.KeySize = 192;
+            aes_list.Mode = CipherMode.CBC;
+            aes_list.Padding = PaddingMode.PKCS7;
+            aes_list.GenerateIV();
+            aes_list.GenerateKey();
+            byte[] key = aes_list.Key;
+            byte[] iv = aes_list.IV;
+            aes_list.Dispose();
             this.key_s = this.Henkan_tostring(key);
-            this.iv_s = this.Henkan_tostring(iV);
+            this.iv_s = this.Henkan_tostring(iv);
             this.key_s = mrock.encode_key(this.key_s);
             this.iv_s = mrock.encode_key(this.iv_s);
             Guid guid = Guid.NewGuid();
             this.make_header = guid.ToString("N").Substring(0, 8);
-            string planetext = this.MakeSavedata(2);
-            string planetext2 = this.MakeSavedata(1);
-            string planetext3 = this.MakeSavedata(10);
-            string planetext4 = this.MakeSavedata(20);
-            string planepass = this.PASSWORD(this.textBox3.Text,3);
-            string planepass2 = this.PASSWORD(this.textBox4.Text,2);
-            string planepass3 = this.PASSWORD(this.textBox5.Text,1);
-            string planepass4 = this.PASSWORD("",0);
-            byte[] bytes = Encoding.UTF8.GetBytes("夏は夜。月の頃はさらなり。");
-            Rfc2898DeriveBytes rfc2898DeriveBytes = new Rfc2898DeriveBytes(planepass, bytes){IterationCount = 1000};
-            byte[] inArray = rfc2898DeriveBytes.GetBytes(24);
-            rfc2898DeriveBytes.Dispose();
-            Rfc2898DeriveBytes rfc2898DeriveBytes2 = new Rfc2898DeriveBytes(planepass2, bytes){IterationCount = 1000};
-            byte[] inArray2 = rfc2898DeriveBytes2.GetBytes(24);
-            rfc2898DeriveBytes2.Dispose();
-            Rfc2898DeriveBytes rfc2898DeriveBytes3 = new Rfc2898DeriveBytes(planepass3, bytes){IterationCount = 1000};
-            byte[] inArray3 = rfc2898DeriveBytes3.GetBytes(24);
-            rfc2898DeriveBytes3.Dispose();
-            Rfc2898DeriveBytes rfc2898DeriveBytes4 = new Rfc2898DeriveBytes(planepass4, bytes){IterationCount = 1000};
-            byte[] inArray4 = rfc2898DeriveBytes4.GetBytes(24);
-            rfc2898DeriveBytes4.Dispose();
-            AesCryptoServiceProvider aesCryptoServiceProvider2 = new AesCryptoServiceProvider();
-            aesCryptoServiceProvider2.BlockSize = 128;
-            aesCryptoServiceProvider2.KeySize = 192;
-            aesCryptoServiceProvider2.Mode = CipherMode.CBC;
-            aesCryptoServiceProvider2.Padding = PaddingMode.PKCS7;
-            aesCryptoServiceProvider2.GenerateIV();
-            byte[] iV2 = aesCryptoServiceProvider2.IV;
-            aesCryptoServiceProvider2.Dispose();
-            string text = this.Henkan_tostring(iV2);
-            string key2 = this.Henkan_tostring(inArray);
-            string key3 = this.Henkan_tostring(inArray2);
-            string key4 = this.Henkan_tostring(inArray3);
-            string key5 = this.Henkan_tostring(inArray4);
-            string text2 = ecoDco.Encrypt(planetext, key2, text);
-            string str = ecoDco.Encrypt(planetext2, key3, text);
-            string str2 = ecoDco.Encrypt(planetext2, key4, text);
-            string str3 = ecoDco.Encrypt(planetext2, key5, text);
-            string data = ecoDco.Encrypt(planetext3, key5, text);
-            string data4 = ecoDco.Encrypt(planetext4, key5, text);
-            bool flag2 = false;
+            string plane2 = this.MakeSavedata(2);
+            string plane1 = this.MakeSavedata(1);
+            string plane10 = this.MakeSavedata(10);
+            string plane20 = this.MakeSavedata(20);
+            string pass3 = this.PASSWORD(this.textBox3.Text,3);
+            string pass2 = this.PASSWORD(this.textBox4.Text,2);
+            string pass1 = this.PASSWORD(this.textBox5.Text,1);
+            string pass0 = this.PASSWORD("",0);
+            byte[] salt = Encoding.UTF8.GetBytes("夏は夜。月の頃はさらなり。");
+            Rfc2898DeriveBytes rfc3 = new Rfc2898DeriveBytes(pass3, salt){IterationCount = 1000};
+            byte[] k3 = rfc3.GetBytes(24);
+            rfc3.Dispose();
+            Rfc2898DeriveBytes rfc2 = new Rfc2898DeriveBytes(pass2, salt){IterationCount = 1000};
+            byte[] k2 = rfc2.GetBytes(24);
+            rfc2.Dispose();
+            Rfc2898DeriveBytes rfc1 = new Rfc2898DeriveBytes(pass1, salt){IterationCount = 1000};
+            byte[] k1 = rfc1.GetBytes(24);
+            rfc1.Dispose();
+            Rfc2898DeriveBytes rfc0 = new Rfc2898DeriveBytes(pass0, salt){IterationCount = 1000};
+            byte[] k0 = rfc0.GetBytes(24);
+            rfc0.Dispose();
+            AesCryptoServiceProvider aes_setting = new AesCryptoServiceProvider();
+            aes_setting.BlockSize = 128;
+            aes_setting.KeySize = 192;
+            aes_setting.Mode = CipherMode.CBC;
+            aes_setting.Padding = PaddingMode.PKCS7;
+            aes_setting.GenerateIV();
+            byte[] set_iv_bytes = aes_setting.IV;
+            aes_setting.Dispose();
+            string set_iv = this.Henkan_tostring(set_iv_bytes);
+            string key3 = this.Henkan_tostring(k3);
+            string key2 = this.Henkan_tostring(k2);
+            string key1 = this.Henkan_tostring(k1);
+            string key0 = this.Henkan_tostring(k0);
+            string admin_data = ecoDco.Encrypt(plane2, key3, set_iv);
+            string editor_data = ecoDco.Encrypt(plane1, key2, set_iv);
+            string viewer_data = ecoDco.Encrypt(plane1, key1, set_iv);
+            string nopass_data = ecoDco.Encrypt(plane1, key0, set_iv);
+            string data10 = ecoDco.Encrypt(plane10, key0, set_iv);
+            string data20 = ecoDco.Encrypt(plane20, key0, set_iv);
+            bool rock = false;
             int i = 0;
             while (i < 10)
             {
@@ -869,13 +869,13 @@ namespace SchoolContact
                         {
                             try
                             {
-                                using (FileStream fileStream = File.Create(this.rock_path))
+                                using (FileStream fs = File.Create(this.rock_path))
                                 {
-                                    if (fileStream != null)
+                                    if (fs != null)
                                     {
                                         i = 300;
-                                        flag2 = true;
-                                        fileStream.Close();
+                                        rock = true;
+                                        fs.Close();
                                     }
                                 }
                             }
@@ -900,13 +900,13 @@ namespace SchoolContact
                 {
                     try
                     {
-                        using (FileStream fileStream2 = File.Create(this.rock_path))
+                        using (FileStream fs = File.Create(this.rock_path))
                         {
-                            if (fileStream2 != null)
+                            if (fs != null)
                             {
                                 i = 100;
-                                flag2 = true;
-                                fileStream2.Close();
+                                rock = true;
+                                fs.Close();
                             }
                         }
                     }
@@ -917,10 +917,10 @@ namespace SchoolContact
                     }
                 }
             }
-            if (flag2)
+            if (rock)
             {
-                bool flag3 = false;
-                bool flag4 = false;
+                bool backup_ok = false;
+                bool write_ok = false;
                 if (File.Exists(this.list_path))
                 {
                     if ((File.GetAttributes(this.list_path) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
@@ -932,7 +932,7 @@ namespace SchoolContact
                     try
                     {
                         File.Copy(this.list_path, this.list_path + ".tmp", true);
-                        flag3 = true;
+                        backup_ok = true;
                     }
                     catch
                     {
@@ -940,18 +940,18 @@ namespace SchoolContact
                         MessageBox.Show("リストファイルのバックアップに失敗しました。" + Environment.NewLine + "処理を中断します。", "バックアップファイル作成エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                     }
-                    if (flag3)
+                    if (backup_ok)
                     {
                         this.Listmake();
                         try
                         {
-                            using (FileStream fileStream3 = new FileStream(this.list_path, FileMode.Create, FileAccess.Write))
+                            using (FileStream fs = new FileStream(this.list_path, FileMode.Create, FileAccess.Write))
                             {
-                                byte[] bytes2 = Encoding.UTF8.GetBytes(this.finaldata);
+                                byte[] data_bytes = Encoding.UTF8.GetBytes(this.finaldata);
                                 Compressor compressor = new Compressor();
-                                byte[] bytes3 = compressor.Comp(bytes2);
-                                fileStream3.Write(bytes3, 0, bytes3.Length);
-                                flag4 = true;
+                                byte[] comp_bytes = compressor.Comp(data_bytes);
+                                fs.Write(comp_bytes, 0, comp_bytes.Length);
+                                write_ok = true;
                             }
                         }
                         catch
@@ -962,15 +962,14 @@ namespace SchoolContact
                             return;
                         }
                     }
-                    if (flag4)
+                    if (write_ok)
                     {
                         for (;;)
                         {
                             try
                             {
-                                string str4 = "";
-                                str4 = this.path_name + "?????";
-                                str4 = str4.Replace(".meibo?????", ".mib_backup");
+                                string backup_path = this.path_name + "?????";
+                                backup_path = backup_path.Replace(".meibo?????", ".mib_backup");
                                 using (StreamWriter streamWriter = new StreamWriter(this.path_name))
                                 {
                                     if (this.checkBox11.Checked)
@@ -978,89 +977,89 @@ namespace SchoolContact
                                         StringBuilder stringBuilder = new StringBuilder();
                                         stringBuilder.Append("StudentsCommunicationManagementbook_settingfile_v4:PASS");
                                         stringBuilder.Append(Environment.NewLine);
-                                        stringBuilder.Append(text);
+                                        stringBuilder.Append(set_iv);
                                         stringBuilder.Append(Environment.NewLine);
-                                        stringBuilder.Append(text2);
+                                        stringBuilder.Append(admin_data);
                                         stringBuilder.Append(Environment.NewLine);
                                         if (this.textBox4.Text == "")
                                         {
-                                            stringBuilder.Append(data);
+                                            stringBuilder.Append(data10);
                                         }
                                         else
                                         {
-                                            stringBuilder.Append(str);
+                                            stringBuilder.Append(editor_data);
                                         }
                                         stringBuilder.Append(Environment.NewLine);
                                         if (this.textBox5.Text == "")
                                         {
-                                            stringBuilder.Append(data4);
+                                            stringBuilder.Append(data20);
                                         }
                                         else
                                         {
-                                            stringBuilder.Append(str2);
+                                            stringBuilder.Append(viewer_data);
                                         }
-                                        string data2 = ecoDco.sha256(stringBuilder.ToString());
+                                        string hash = ecoDco.sha256(stringBuilder.ToString());
                                         stringBuilder.Clear();
-                                        stringBuilder.Append(data2);
+                                        stringBuilder.Append(hash);
                                         stringBuilder.Append(Environment.NewLine);
                                         stringBuilder.Append("StudentsCommunicationManagementbook_settingfile_v4:PASS");
                                         stringBuilder.Append(Environment.NewLine);
-                                        stringBuilder.Append(text);
+                                        stringBuilder.Append(set_iv);
                                         stringBuilder.Append(Environment.NewLine);
-                                        stringBuilder.Append(text2);
+                                        stringBuilder.Append(admin_data);
                                         stringBuilder.Append(Environment.NewLine);
                                         if (this.textBox4.Text == "")
                                         {
-                                            stringBuilder.Append(data);
+                                            stringBuilder.Append(data10);
                                         }
                                         else
                                         {
-                                            stringBuilder.Append(str);
+                                            stringBuilder.Append(editor_data);
                                         }
                                         stringBuilder.Append(Environment.NewLine);
                                         if (this.textBox5.Text == "")
                                         {
-                                            stringBuilder.Append(data4);
+                                            stringBuilder.Append(data20);
                                         }
                                         else
                                         {
-                                            stringBuilder.Append(str2);
+                                            stringBuilder.Append(viewer_data);
                                         }
-                                        string str5 = mrock.encode(stringBuilder.ToString());
-                                        streamWriter.Write(str5);
+                                        string encoded = mrock.encode(stringBuilder.ToString());
+                                        streamWriter.Write(encoded);
                                     }
                                     else
                                     {
                                         StringBuilder stringBuilder2 = new StringBuilder();
                                         stringBuilder2.Append("StudentsCommunicationManagementbook_settingfile_v4");
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(text);
+                                        stringBuilder2.Append(set_iv);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(str3);
+                                        stringBuilder2.Append(nopass_data);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(data);
+                                        stringBuilder2.Append(data10);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(data4);
-                                        string data3 = ecoDco.sha256(stringBuilder2.ToString());
+                                        stringBuilder2.Append(data20);
+                                        string hash = ecoDco.sha256(stringBuilder2.ToString());
                                         stringBuilder2.Clear();
-                                        stringBuilder2.Append(data3);
+                                        stringBuilder2.Append(hash);
                                         stringBuilder2.Append(Environment.NewLine);
                                         stringBuilder2.Append("StudentsCommunicationManagementbook_settingfile_v4");
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(text);
+                                        stringBuilder2.Append(set_iv);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(str3);
+                                        stringBuilder2.Append(nopass_data);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(data);
+                                        stringBuilder2.Append(data10);
                                         stringBuilder2.Append(Environment.NewLine);
-                                        stringBuilder2.Append(data4);
-                                        string str6 = mrock.encode(stringBuilder2.ToString());
-                                        streamWriter.Write(str6);
+                                        stringBuilder2.Append(data20);
+                                        string encoded = mrock.encode(stringBuilder2.ToString());
+                                        streamWriter.Write(encoded);
                                     }
                                     streamWriter.Close();
                                     streamWriter.Dispose();
                                 }
-                                File.Copy(this.path_name, str4, true);
+                                File.Copy(this.path_name, backup_path, true);
                                 MessageBox.Show("設定を保存しました。","SchoolContact");
                                 this.list_header = this.make_header;
                                 File.Delete(this.list_path + ".tmp");
@@ -1102,7 +1101,7 @@ namespace SchoolContact
                             catch
                             {
                                 DialogResult dialogResult = MessageBox.Show("処理に失敗しました。", "SchoolContact", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation);
-                                if (dialogResult != DialogResult.Yes && dialogResult == DialogResult.Cancel)
+                                if (dialogResult == DialogResult.Cancel)
                                 {
                                     File.Copy(this.list_path + ".tmp", this.list_path, true);
                                     File.Delete(this.list_path + ".tmp");
