@@ -1124,116 +1124,116 @@ namespace SchoolContact
         private string MakeSavedata(int level)
         {
             Guid guid = Guid.NewGuid();
-            string data = guid.ToString("N").Substring(0, 8);
+            string id = guid.ToString("N").Substring(0, 8);
             string key = this.key_s;
             string iv = this.iv_s;
-            string text = this.year.Text;
-            string text2 = this.schoolname.Text;
-            string data2 = this.class_ch01.Checked.ToString();
-            string data3 = this.class_ch02.Checked.ToString();
-            string data4 = this.class_ch03.Checked.ToString();
-            string data5 = this.class_ch04.Checked.ToString();
-            string data6 = this.class_ch05.Checked.ToString();
-            string data7 = this.class_ch06.Checked.ToString();
-            string data8 = this.class_ch07.Checked.ToString();
-            string data9 = this.class_ch08.Checked.ToString();
-            string data10 = this.class_ch09.Checked.ToString();
-            string data11 = this.photo_ch01.Checked.ToString();
-            string data12 = this.photo_ch02.Checked.ToString();
-            string data13 = this.photo_ch03.Checked.ToString();
-            string data14 = this.photo_ch04.Checked.ToString();
-            string data15 = this.photo_ch05.Checked.ToString();
-            string data16 = this.photo_ch06.Checked.ToString();
-            string data17 = this.photo_ch07.Checked.ToString();
-            string data18 = this.photo_ch08.Checked.ToString();
-            string data19 = this.photo_ch09.Checked.ToString();
-            string data20 = this.radioButton1.Checked.ToString();
-            string data21 = this.radioButton2.Checked.ToString();
-            string data22 = this.radioButton3.Checked.ToString();
-            string data23 = this.radioButton4.Checked.ToString();
-            string data24 = this.radioButton5.Checked.ToString();
-            string data25 = this.checkBox7.Checked.ToString();
-            string data26 = this.checkBox11.Checked.ToString();
-            string data27 = this.textBox3.Text.ToString();
-            string data28 = this.textBox4.Text.ToString();
-            string data29 = this.textBox5.Text.ToString();
-            string data30 = this.checkBox12.Checked.ToString();
-            string data31 = this.checkBox1.Checked.ToString();
-            string data32 = this.checkBox2.Checked.ToString();
-            string data33 = this.p_key;
-            string data34 = this.p_iv;
-            string data35 = this.make_header;
-            string data36 = this.checkBox3.Checked.ToString();
-            string data38;
+            string year_s = this.year.Text;
+            string school = this.schoolname.Text;
+            string class01 = this.class_ch01.Checked.ToString();
+            string class02 = this.class_ch02.Checked.ToString();
+            string class03 = this.class_ch03.Checked.ToString();
+            string class04 = this.class_ch04.Checked.ToString();
+            string class05 = this.class_ch05.Checked.ToString();
+            string class06 = this.class_ch06.Checked.ToString();
+            string class07 = this.class_ch07.Checked.ToString();
+            string class08 = this.class_ch08.Checked.ToString();
+            string class09 = this.class_ch09.Checked.ToString();
+            string photo01 = this.photo_ch01.Checked.ToString();
+            string photo02 = this.photo_ch02.Checked.ToString();
+            string photo03 = this.photo_ch03.Checked.ToString();
+            string photo04 = this.photo_ch04.Checked.ToString();
+            string photo05 = this.photo_ch05.Checked.ToString();
+            string photo06 = this.photo_ch06.Checked.ToString();
+            string photo07 = this.photo_ch07.Checked.ToString();
+            string photo08 = this.photo_ch08.Checked.ToString();
+            string photo09 = this.photo_ch09.Checked.ToString();
+            string radio1 = this.radioButton1.Checked.ToString();
+            string radio2 = this.radioButton2.Checked.ToString();
+            string radio3 = this.radioButton3.Checked.ToString();
+            string radio4 = this.radioButton4.Checked.ToString();
+            string radio5 = this.radioButton5.Checked.ToString();
+            string tensyutu = this.checkBox7.Checked.ToString();
+            string pass_set = this.checkBox11.Checked.ToString();
+            string admin_pass = this.textBox3.Text;
+            string editor_pass = this.textBox4.Text;
+            string viewer_pass = this.textBox5.Text;
+            string show_pass = this.checkBox12.Checked.ToString();
+            string check1 = this.checkBox1.Checked.ToString();
+            string check2 = this.checkBox2.Checked.ToString();
+            string pkey = this.p_key;
+            string piv = this.p_iv;
+            string header = this.make_header;
+            string birthday_list = this.checkBox3.Checked.ToString();
+            string list_type;
             if (this.checkBox4.Checked)
             {
-                data38 = "1";
+                list_type = "1";
             }
             else
             {
-                data38 = "0";
+                list_type = "0";
             }
-            string data39 = this.checkBox5.Checked.ToString();
-            string data40 = this.checkBox6.Checked.ToString();
-            string data41 = this.ex_list1;
-            string data42 = this.ex_list2;
-            string data43 = this.ex_list3;
-            string data44 = this.ex_list0;
-            string data45 = this.c_key;
-            string data46 = this.c_iv;
-            string data47 = this.checkBox8.Checked.ToString();
-            string data48 = this.checkBox9.Checked.ToString();
-            string data49 = "0";
-            string data50 = "0";
-            string data51 = "0";
-            string data52 = "0";
-            string data53 = "0";
+            string data_out = this.checkBox5.Checked.ToString();
+            string ex_on = this.checkBox6.Checked.ToString();
+            string ex1 = this.ex_list1;
+            string ex2 = this.ex_list2;
+            string ex3 = this.ex_list3;
+            string ex0 = this.ex_list0;
+            string ckey = this.c_key;
+            string civ = this.c_iv;
+            string check8 = this.checkBox8.Checked.ToString();
+            string check9 = this.checkBox9.Checked.ToString();
+            string reserve1 = "0";
+            string reserve2 = "0";
+            string reserve3 = "0";
+            string reserve4 = "0";
+            string reserve5 = "0";
             if (level == 2)
             {
-                data27 = "";
-                data30 = "False";
+                admin_pass = "";
+                show_pass = "False";
             }
             else if (level == 1)
             {
-                data27 = "";
-                data28 = "";
-                data29 = "";
-                data30 = "False";
+                admin_pass = "";
+                editor_pass = "";
+                viewer_pass = "";
+                show_pass = "False";
             }
             else if (level == 10)
             {
                 key = "1234567890123456";
                 iv = "abcdefghijklmnop";
-                data27 = "";
-                data28 = "";
-                data29 = "";
-                data30 = "False";
-                data31 = "False";
-                data32 = "False";
+                admin_pass = "";
+                editor_pass = "";
+                viewer_pass = "";
+                show_pass = "False";
+                check1 = "False";
+                check2 = "False";
             }
             else if (level == 20)
             {
                 key = "6543210987654321";
                 iv = "ABCDEFGHIJKLMNOP";
-                data27 = "";
-                data28 = "";
-                data29 = "";
-                data30 = "False";
-                data31 = "False";
-                data32 = "False";
+                admin_pass = "";
+                editor_pass = "";
+                viewer_pass = "";
+                show_pass = "False";
+                check1 = "False";
+                check2 = "False";
             }
             else
             {
                 key = "4792378349287239";
                 iv = "snspanpDSFFgaHOJ";
-                data27 = "";
-                data28 = "";
-                data29 = "";
-                data30 = "False";
-                data31 = "False";
-                data32 = "False";
+                admin_pass = "";
+                editor_pass = "";
+                viewer_pass = "";
+                show_pass = "False";
+                check1 = "False";
+                check2 = "False";
             }
-            string[] value = new string[]{data,key,iv,text,text2,data2,data3,data4,data5,data6,data7,data8,data9,data10,data11,data12,data13,data14,data15,data16,data17,data18,data19,data20,data21,data22,data23,data24,data25,data26,data27,data28,data29,data30,data31,data32,data33,data34,data35,data36,data38,data39,data40,data41,data42,data43,data44,data45,data46,data47,data48,data49,data50,data51,data52,data53};
+            string[] value = new string[]{id,key,iv,year_s,school,class01,class02,class03,class04,class05,class06,class07,class08,class09,photo01,photo02,photo03,photo04,photo05,photo06,photo07,photo08,photo09,radio1,radio2,radio3,radio4,radio5,tensyutu,pass_set,admin_pass,editor_pass,viewer_pass,show_pass,check1,check2,pkey,piv,header,birthday_list,list_type,data_out,ex_on,ex1,ex2,ex3,ex0,ckey,civ,check8,check9,reserve1,reserve2,reserve3,reserve4,reserve5};
             return string.Join(",", value);
         }
         private void CheckBox11_CheckedChanged(object sender, EventArgs e)
