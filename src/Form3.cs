@@ -1322,129 +1322,125 @@ namespace SchoolContact
             this.listView1.Items.Clear();
             Mrock mrock = new Mrock();
             EcoDco ecoDco = new EcoDco();
-            string text = "";
-            using (FileStream fileStream = new FileStream(this.list_path, FileMode.Open, FileAccess.Read))
+            string data = "";
+            using (FileStream fs = new FileStream(this.list_path, FileMode.Open, FileAccess.Read))
             {
-                byte[] array = new byte[fileStream.Length];
-                fileStream.Read(array, 0, array.Length);
+                byte[] file_bytes = new byte[fs.Length];
+                fs.Read(file_bytes, 0, file_bytes.Length);
                 Compressor compressor = new Compressor();
-                string s = Encoding.UTF8.GetString(compressor.Decomp(array));
-                text = mrock.decode(s);
+                string s = Encoding.UTF8.GetString(compressor.Decomp(file_bytes));
+                data = mrock.decode(s);
             }
-            string[] array2 = text.Split(new string[]{"?"},StringSplitOptions.None);
-            text = array2[2];
-            string value = "1,1,X,X";
+            string[] parts = data.Split(new string[]{"?"},StringSplitOptions.None);
+            data = parts[2];
+            string links = "1,1,X,X";
             try
             {
-                value = array2[4];
-                value = ecoDco.Decrypt(value, mrock.decode_key(this.lkey), mrock.decode_key(this.liv));
+                links = parts[4];
+                links = ecoDco.Decrypt(links, mrock.decode_key(this.lkey), mrock.decode_key(this.liv));
             }
             catch
             {
             }
-            text = ecoDco.Decrypt(text, mrock.decode_key(this.lkey), mrock.decode_key(this.liv));
-            string[] array3 = text.Split(new string[] { "!", "‡" }, StringSplitOptions.None);
-            foreach (string text2 in array3)
+            data = ecoDco.Decrypt(data, mrock.decode_key(this.lkey), mrock.decode_key(this.liv));
+            string[] records = data.Split(new string[] { "!", "‡" }, StringSplitOptions.None);
+            foreach (string record in records)
             {
-                string[] array4 = text2.Split(new char[] { ',' });
+                string[] fields = record.Split(new char[] { ',' });
                 ListViewItem listViewItem = new ListViewItem();
-                listViewItem.Text = array4[0];
-                listViewItem.SubItems.Add(array4[1]);
-                listViewItem.SubItems.Add(array4[2]);
-                listViewItem.SubItems.Add(array4[3]);
-                listViewItem.SubItems.Add(array4[4]);
-                listViewItem.SubItems.Add(array4[5]);
-                listViewItem.SubItems.Add(array4[6]);
-                listViewItem.SubItems.Add(array4[7]);
-                listViewItem.SubItems.Add(array4[8]);
-                listViewItem.SubItems.Add(array4[9]);
-                listViewItem.SubItems.Add(array4[10]);
-                listViewItem.SubItems.Add(array4[11]);
-                listViewItem.SubItems.Add(array4[12]);
-                listViewItem.SubItems.Add(array4[13]);
-                listViewItem.SubItems.Add(array4[14]);
-                listViewItem.SubItems.Add(array4[15]);
-                listViewItem.SubItems.Add(array4[16]);
-                listViewItem.SubItems.Add(array4[17]);
-                listViewItem.SubItems.Add(array4[18]);
-                listViewItem.SubItems.Add(array4[19]);
-                listViewItem.SubItems.Add(array4[20]);
-                listViewItem.SubItems.Add(array4[21]);
-                listViewItem.SubItems.Add(array4[22]);
-                listViewItem.SubItems.Add(array4[23]);
-                listViewItem.SubItems.Add(array4[24]);
-                listViewItem.SubItems.Add(array4[25]);
-                listViewItem.SubItems.Add(array4[26]);
-                listViewItem.SubItems.Add(array4[27]);
-                listViewItem.SubItems.Add(array4[28]);
-                listViewItem.SubItems.Add(array4[29]);
-                listViewItem.SubItems.Add(array4[30]);
-                listViewItem.SubItems.Add(array4[31]);
-                listViewItem.SubItems.Add(array4[32]);
-                listViewItem.SubItems.Add(array4[33]);
-                listViewItem.SubItems.Add(array4[34]);
-                listViewItem.SubItems.Add(array4[35]);
-                listViewItem.SubItems.Add(array4[36]);
-                listViewItem.SubItems.Add(array4[37]);
-                listViewItem.SubItems.Add(array4[38]);
-                listViewItem.SubItems.Add(array4[39]);
-                listViewItem.SubItems.Add(array4[40]);
-                listViewItem.SubItems.Add(array4[41]);
-                listViewItem.SubItems.Add(array4[42]);
-                listViewItem.SubItems.Add(array4[43]);
-                listViewItem.SubItems.Add(array4[44]);
-                listViewItem.SubItems.Add(array4[45]);
-                listViewItem.SubItems.Add(array4[46]);
-                listViewItem.SubItems.Add(array4[47]);
-                listViewItem.SubItems.Add(array4[48]);
-                listViewItem.SubItems.Add(array4[49]);
-                listViewItem.SubItems.Add(array4[50]);
-                listViewItem.SubItems.Add(array4[51]);
-                listViewItem.SubItems.Add(array4[52]);
-                listViewItem.SubItems.Add(array4[53]);
-                listViewItem.SubItems.Add(array4[54]);
-                listViewItem.SubItems.Add(array4[55]);
-                listViewItem.SubItems.Add(array4[56]);
-                listViewItem.SubItems.Add(array4[57]);
-                listViewItem.SubItems.Add(array4[58]);
-                listViewItem.SubItems.Add(array4[59]);
-                listViewItem.SubItems.Add(array4[60]);
-                listViewItem.SubItems.Add(array4[61]);
-                listViewItem.SubItems.Add(array4[62]);
-                listViewItem.SubItems.Add(array4[63]);
-                listViewItem.SubItems.Add(array4[64]);
-                listViewItem.SubItems.Add(array4[65]);
+                listViewItem.Text = fields[0];
+                listViewItem.SubItems.Add(fields[1]);
+                listViewItem.SubItems.Add(fields[2]);
+                listViewItem.SubItems.Add(fields[3]);
+                listViewItem.SubItems.Add(fields[4]);
+                listViewItem.SubItems.Add(fields[5]);
+                listViewItem.SubItems.Add(fields[6]);
+                listViewItem.SubItems.Add(fields[7]);
+                listViewItem.SubItems.Add(fields[8]);
+                listViewItem.SubItems.Add(fields[9]);
+                listViewItem.SubItems.Add(fields[10]);
+                listViewItem.SubItems.Add(fields[11]);
+                listViewItem.SubItems.Add(fields[12]);
+                listViewItem.SubItems.Add(fields[13]);
+                listViewItem.SubItems.Add(fields[14]);
+                listViewItem.SubItems.Add(fields[15]);
+                listViewItem.SubItems.Add(fields[16]);
+                listViewItem.SubItems.Add(fields[17]);
+                listViewItem.SubItems.Add(fields[18]);
+                listViewItem.SubItems.Add(fields[19]);
+                listViewItem.SubItems.Add(fields[20]);
+                listViewItem.SubItems.Add(fields[21]);
+                listViewItem.SubItems.Add(fields[22]);
+                listViewItem.SubItems.Add(fields[23]);
+                listViewItem.SubItems.Add(fields[24]);
+                listViewItem.SubItems.Add(fields[25]);
+                listViewItem.SubItems.Add(fields[26]);
+                listViewItem.SubItems.Add(fields[27]);
+                listViewItem.SubItems.Add(fields[28]);
+                listViewItem.SubItems.Add(fields[29]);
+                listViewItem.SubItems.Add(fields[30]);
+                listViewItem.SubItems.Add(fields[31]);
+                listViewItem.SubItems.Add(fields[32]);
+                listViewItem.SubItems.Add(fields[33]);
+                listViewItem.SubItems.Add(fields[34]);
+                listViewItem.SubItems.Add(fields[35]);
+                listViewItem.SubItems.Add(fields[36]);
+                listViewItem.SubItems.Add(fields[37]);
+                listViewItem.SubItems.Add(fields[38]);
+                listViewItem.SubItems.Add(fields[39]);
+                listViewItem.SubItems.Add(fields[40]);
+                listViewItem.SubItems.Add(fields[41]);
+                listViewItem.SubItems.Add(fields[42]);
+                listViewItem.SubItems.Add(fields[43]);
+                listViewItem.SubItems.Add(fields[44]);
+                listViewItem.SubItems.Add(fields[45]);
+                listViewItem.SubItems.Add(fields[46]);
+                listViewItem.SubItems.Add(fields[47]);
+                listViewItem.SubItems.Add(fields[48]);
+                listViewItem.SubItems.Add(fields[49]);
+                listViewItem.SubItems.Add(fields[50]);
+                listViewItem.SubItems.Add(fields[51]);
+                listViewItem.SubItems.Add(fields[52]);
+                listViewItem.SubItems.Add(fields[53]);
+                listViewItem.SubItems.Add(fields[54]);
+                listViewItem.SubItems.Add(fields[55]);
+                listViewItem.SubItems.Add(fields[56]);
+                listViewItem.SubItems.Add(fields[57]);
+                listViewItem.SubItems.Add(fields[58]);
+                listViewItem.SubItems.Add(fields[59]);
+                listViewItem.SubItems.Add(fields[60]);
+                listViewItem.SubItems.Add(fields[61]);
+                listViewItem.SubItems.Add(fields[62]);
+                listViewItem.SubItems.Add(fields[63]);
+                listViewItem.SubItems.Add(fields[64]);
+                listViewItem.SubItems.Add(fields[65]);
                 this.listView1.Items.Add(listViewItem);
-                string str = "";
                 StringBuilder stringBuilder = new StringBuilder("");
-                foreach (object obj in this.listView1.Items)
+                foreach (ListViewItem item in this.listView1.Items)
                 {
-                    ListViewItem listViewItem2 = (ListViewItem)obj;
-                    foreach (object obj2 in listViewItem2.SubItems)
+                    foreach (ListViewItem.ListViewSubItem subItem in item.SubItems)
                     {
-                        ListViewItem.ListViewSubItem listViewSubItem = (ListViewItem.ListViewSubItem)obj2;
-                        stringBuilder = stringBuilder.Append(listViewSubItem.Text + ",");
+                        stringBuilder = stringBuilder.Append(subItem.Text + ",");
                     }
                     stringBuilder = stringBuilder.Append("‡");
                 }
                 stringBuilder.Append("?");
-                str = stringBuilder.ToString();
-                str = str.Replace("‡?", "");
-                str = ecoDco.Encrypt(str, mrock.decode_key(this.key_s), mrock.decode_key(this.iv_s));
-                string text3 = ecoDco.Encrypt(value, mrock.decode_key(this.key_s), mrock.decode_key(this.iv_s));
-                EcoDco ecoDco2 = new EcoDco();
-                string text4 = ecoDco2.sha256(str);
-                string text5 = ecoDco2.sha256(text3);
+                string list_data = stringBuilder.ToString();
+                list_data = list_data.Replace("‡?", "");
+                list_data = ecoDco.Encrypt(list_data, mrock.decode_key(this.key_s), mrock.decode_key(this.iv_s));
+                string link_data = ecoDco.Encrypt(links, mrock.decode_key(this.key_s), mrock.decode_key(this.iv_s));
+                string list_hash = ecoDco.sha256(list_data);
+                string link_hash = ecoDco.sha256(link_data);
                 StringBuilder stringBuilder2 = new StringBuilder("");
                 stringBuilder2 = stringBuilder2.Append(this.make_header);
                 stringBuilder2 = stringBuilder2.Append("?");
-                stringBuilder2 = stringBuilder2.Append(text4);
+                stringBuilder2 = stringBuilder2.Append(list_hash);
                 stringBuilder2 = stringBuilder2.Append("?");
-                stringBuilder2 = stringBuilder2.Append(str);
+                stringBuilder2 = stringBuilder2.Append(list_data);
                 stringBuilder2 = stringBuilder2.Append("?");
-                stringBuilder2 = stringBuilder2.Append(text5);
+                stringBuilder2 = stringBuilder2.Append(link_hash);
                 stringBuilder2 = stringBuilder2.Append("?");
-                stringBuilder2 = stringBuilder2.Append(text3);
+                stringBuilder2 = stringBuilder2.Append(link_data);
                 this.finaldata = stringBuilder2.ToString();
                 this.finaldata = mrock.encode(this.finaldata);
             }
