@@ -359,11 +359,11 @@ namespace SchoolContact
             this.textBox5.PasswordChar = '*';
             this.radioButton2.Checked = true;
             this.radioButton4.Checked = true;
-            string data = this.Roadsetteing(this.password, this.level);
-            string[] data2 = this.Splitdata(data);
-            if (data2.Length > 50)
+            string plane_setdata = this.Roadsetteing(this.password, this.level);
+            string[] setdata = this.Splitdata(plane_setdata);
+            if (setdata.Length > 50)
             {
-                this.InsertBox(data2);
+                this.InsertBox(setdata);
             }
             this.sw = true;
         }

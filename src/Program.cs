@@ -30,7 +30,7 @@ namespace SchoolContact
         }
 
         //名簿設定ファイルを開き、パスワードからレベルを決めて、メインフォームと同じ値をフォームへ渡す
-        internal static Form Makeform(string job, string file_path, string password)
+        internal static Form Makeform(string command, string file_path, string password)
         {
             Mrock mr = new Mrock();
             string[] plane = mr.decode(File.ReadAllText(file_path)).Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
@@ -59,7 +59,7 @@ namespace SchoolContact
             string[] setdata = data.Split(',');
             string path = Path.ChangeExtension(file_path, null);
             string key = level == 0 ? "" : mr.encode_key(password);
-            if (job == "nendo")
+            if (command == "nendo")
             {
                 return new Form7 { Box1 = level, Box2 = file_path, Box3 = path + ".mib_list", Box4 = path + ".mib_lock", Box5 = path + "_photo",
                     Box6 = key, Box7 = setdata[1], Box8 = setdata[2], Box9 = true, Box10 = setdata[38], Box13 = int.Parse(setdata[40]) };
