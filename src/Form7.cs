@@ -887,6 +887,9 @@ namespace SchoolContact
                     stamp2 = DateTime.Now.Date;
                 }
                 string old_setting = File.ReadAllText(file_path);//更新前の名簿設定（リストが書けずに中断した場合に戻す）
+                string backupfile = "";
+                backupfile = file_path + "?????";
+                backupfile = backupfile.Replace(".meibo?????",".mib_backup");
                 if (w_list)
                 {
                     File.Copy(list_path, list_path + ".tmp", true);//リストのテンポラリファイルを作成
@@ -894,9 +897,6 @@ namespace SchoolContact
                     {
                         try
                         {
-                            string backupfile = "";
-                            backupfile = file_path + "?????";
-                            backupfile = backupfile.Replace(".meibo?????",".mib_backup");
                             using (StreamWriter sw = new StreamWriter(file_path))
                             {
                                 if (bool.Parse(setdata[29]) == true)//パスワード付きの場合、空白値でないパスワードで更新する
@@ -1091,7 +1091,7 @@ namespace SchoolContact
                         if (result2 == DialogResult.Cancel)
                         {
                             File.WriteAllText(file_path, old_setting);//名簿設定ファイルとバックアップを更新前に戻す
-                            File.Copy(file_path, Path.ChangeExtension(file_path, ".mib_backup"), true);
+                            File.Copy(file_path, backupfile, true);
                             Box12 = null;
                             File.Delete(rock_path);
                             this.Close();
